@@ -56,8 +56,8 @@ namespace Zaltarix {
     #region Konstruieren und Destruieren
 
     /// <summary>
-    /// Shell folder identifiers passed to SHGetSpecialFolderPath; only CSIDL_APPDATA is used, to
-    /// locate the map storage folder.
+    /// Shell folder identifiers, the same values as Environment.SpecialFolder; only CSIDL_APPDATA is
+    /// used, to locate the map storage folder.
     /// </summary>
     public enum CSIDL : int {
       CSIDL_DESKTOP = 0,
@@ -379,7 +379,7 @@ namespace Zaltarix {
       // 
       // FormMain
       // 
-      this.AutoScaleDimensions = new System.Drawing.SizeF(131F, 131F);
+      this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
       this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
       this.AutoScroll = true;
       this.ClientSize = new System.Drawing.Size(240, 266);
@@ -427,8 +427,8 @@ namespace Zaltarix {
       FMaps = new TMapList(FMapsPath, FMapsTMPPath);
       FMaps.Load();
 
-      // Folder of the running executable, taken from the assembly's CodeBase.
-      string lAppPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+      // Folder of the running executable, taken from the assembly's Location.
+      string lAppPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
 
       string lIncludedDap = Path.Combine(lAppPath, cIncludedDap);
       if (File.Exists(lIncludedDap)) {
@@ -747,7 +747,7 @@ namespace Zaltarix {
       // Maps are stored in a folder named after the assembly inside the application data folder.
       string FAppName = System.Reflection.Assembly.GetExecutingAssembly().GetName().Name;
       result = getSpecialFolderPath(CSIDL.CSIDL_APPDATA);
-      result += @"\" + FAppName;
+      result = Path.Combine(result, FAppName);
       return result;
     }
 
@@ -756,14 +756,8 @@ namespace Zaltarix {
     }
 
     private string getSpecialFolderPath(CSIDL csidl) {
-      // A 255-character buffer for the native call to write into.
-      string path = "".PadLeft(255, ' ');
-      SHGetSpecialFolderPath(0, path, csidl, false);
-      // Keeps only the text before the first NUL character.
-      if (path.IndexOf('\x00') > -1) {
-        path = path.Substring(0, path.IndexOf('\x00'));
-      }
-      return path;
+      // The CSIDL values are those of Environment.SpecialFolder.
+      return Environment.GetFolderPath((Environment.SpecialFolder)csidl);
     }
 
     #endregion

@@ -35,17 +35,18 @@ namespace Zaltarix
 
 
         /// <summary>
-        /// Binds the list to the grid, then sets the table style's MappingName to the list's type
-        /// name. A DataGrid applies a table style only when that name matches the bound list type,
-        /// so without it the Order, Callibrated and Name column layout would not be used.
+        /// Sets the table style's MappingName to the list's type name, then binds the list to the
+        /// grid. A DataGrid applies a table style only when that name matches the bound list type,
+        /// and picks it when the source is set, so without it the Order, Callibrated and Name column
+        /// layout would not be used.
         /// </summary>
         public TMapList Maps
         {
             set
             {
                 FMaps = value;
-                DataGridMaps.DataSource = FMaps;
                 DataGridMaps.TableStyles[0].MappingName = FMaps.GetType().Name;
+                DataGridMaps.DataSource = FMaps;
             }
             get
             {

@@ -130,6 +130,10 @@ public class TViewerPictureBox : PictureBox, ISupportInitialize
 
 	private void MouseMoveEventHandler (object sender, MouseEventArgs e)
 	{
+		// A desktop mouse also moves with no button held; only a drag acts, as with a stylus.
+		if (e.Button == MouseButtons.None) {
+			return;
+		}
 		// Each move event with a changed Y is one zoom step around the mouse-down pin, whatever
 		// the distance moved: moving up zooms in, moving down zooms out.
 		if (FMode == ViewerPictureBoxActionMode.Zoom) {

@@ -1,0 +1,138 @@
+/*
+ * Helpers of the tests: a temporary application data folder for the program's store, generated
+ * JPEG maps, access to the forms' designer fields and handlers, and answering a modal window
+ * from inside its own message loop.
+ */
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Zaltarix.Tests
+{
+   public static class TTestHelper
+   {
+      const BindingFlags cAll = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+      public static string NewTempDir()
+      {
+         string VDir = Path.Combine(Path.GetTempPath(), "ZaltarixTests", Guid.NewGuid().ToString("N"));
+         Directory.CreateDirectory(VDir);
+         return VDir;
+      }
+
+      /// <summary>
+      /// Points the application data folder at a new empty folder and returns the program's
+      /// store inside it, where FormMain keeps its maps.
+      /// </summary>
+      public static string NewAppData()
+      {
+         string VConfig = NewTempDir();
+         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", VConfig);
+         return Path.Combine(VConfig, "Zaltarix");
+      }
+
+      public static void MakeJpeg(string ADir, string AFileName, int AWidth, int AHeight)
+      {
+         Directory.CreateDirectory(ADir);
+         using (Bitmap VBitmap = new Bitmap(AWidth, AHeight))
+         {
+            using (Graphics VGraphics = Graphics.FromImage(VBitmap))
+               VGraphics.Clear(Color.White);
+            VBitmap.Save(Path.Combine(ADir, AFileName), ImageFormat.Jpeg);
+         }
+      }
+
+      /// <summary>
+      /// A map of 800x600 pixels: Corner1 (0, 600) at Lo 10 La 40, Corner2 (800, 0) at Lo 20
+      /// La 50.
+      /// </summary>
+      public static TMapItem MakeMap(string ADir, string AFileName, int AOrder)
+      {
+         MakeJpeg(ADir, AFileName, 800, 600);
+         TMapItem VItem = new TMapItem(ADir);
+         VItem.FileName = AFileName;
+         VItem.Order = AOrder;
+         VItem.Name = Path.GetFileNameWithoutExtension(AFileName);
+         SetCorner(VItem.Corner1, 0, 600, 10, 40);
+         SetCorner(VItem.Corner2, 800, 0, 20, 50);
+         return VItem;
+      }
+
+      public static void SetCorner(TCorner ACorner, int AX, int AY, double ALo, double ALa)
+      {
+         ACorner.X = AX;
+         ACorner.Y = AY;
+         ACorner.GeoX.Value = ALo;
+         ACorner.GeoY.Value = ALa;
+      }
+
+      public static T Field<T>(object AObject, string AName)
+      {
+         return (T)AObject.GetType().GetField(AName, cAll).GetValue(AObject);
+      }
+
+      public static object Call(object AObject, string AName, params object[] AArgs)
+      {
+         return AObject.GetType().GetMethod(AName, cAll).Invoke(AObject, AArgs);
+      }
+
+      public static void Click(object AForm, string AMenuItem)
+      {
+         Field<MenuItem>(AForm, AMenuItem).PerformClick();
+      }
+
+      public static void Key(Form AForm, Keys AKey)
+      {
+         Call(AForm, "OnKeyDown", new KeyEventArgs(AKey));
+      }
+
+      public static void Mouse(Control AControl, string AEvent, MouseButtons AButton, int AX, int AY)
+      {
+         Call(AControl, AEvent, new MouseEventArgs(AButton, 1, AX, AY, 0));
+      }
+
+      /// <summary>
+      /// Runs AAction on the first open form of type T once it is shown, from a timer that ticks
+      /// inside the modal loop of that form.
+      /// </summary>
+      public static void Answer<T>(Action<T> AAction) where T : Form
+      {
+         Timer VTimer = new Timer();
+         VTimer.Interval = 50;
+         VTimer.Tick += delegate
+         {
+            foreach (Form VForm in Application.OpenForms)
+            {
+               if (VForm is T && VForm.Visible)
+               {
+                  VTimer.Stop();
+                  VTimer.Dispose();
+                  AAction((T)VForm);
+                  return;
+               }
+            }
+         };
+         VTimer.Start();
+      }
+
+      /// <summary>
+      /// Pumps messages until ACondition holds or ten seconds pass.
+      /// </summary>
+      public static bool WaitFor(Func<bool> ACondition)
+      {
+         DateTime VEnd = DateTime.Now.AddSeconds(10);
+         while (!ACondition() && DateTime.Now < VEnd)
+         {
+            Application.DoEvents();
+            System.Threading.Thread.Sleep(20);
+         }
+         return ACondition();
+      }
+   }
+}
