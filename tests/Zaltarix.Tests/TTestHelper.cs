@@ -74,7 +74,10 @@ namespace Zaltarix.Tests
 
       public static T Field<T>(object AObject, string AName)
       {
-         return (T)AObject.GetType().GetField(AName, cAll).GetValue(AObject);
+         Type VType = AObject.GetType();
+         while (VType.GetField(AName, cAll) == null)
+            VType = VType.BaseType;
+         return (T)VType.GetField(AName, cAll).GetValue(AObject);
       }
 
       public static object Call(object AObject, string AName, params object[] AArgs)
@@ -98,10 +101,21 @@ namespace Zaltarix.Tests
       }
 
       /// <summary>
-      /// Runs AAction on the first open form of type T once it is shown, from a timer that ticks
-      /// inside the modal loop of that form.
+      /// Runs AAction on the first visible open form of type T, from a timer that ticks inside
+      /// the modal loop of that form.
       /// </summary>
       public static void Answer<T>(Action<T> AAction) where T : Form
+      {
+         Answer(delegate(Form AForm)
+         {
+            if (!(AForm is T))
+               return false;
+            AAction((T)AForm);
+            return true;
+         });
+      }
+
+      public static void Answer(Func<Form, bool> AAction)
       {
          Timer VTimer = new Timer();
          VTimer.Interval = 50;
@@ -109,16 +123,50 @@ namespace Zaltarix.Tests
          {
             foreach (Form VForm in Application.OpenForms)
             {
-               if (VForm is T && VForm.Visible)
+               if (VForm.Visible && AAction(VForm))
                {
                   VTimer.Stop();
                   VTimer.Dispose();
-                  AAction((T)VForm);
                   return;
                }
             }
          };
          VTimer.Start();
+      }
+
+      /// <summary>
+      /// Types AFileName into the open or save file dialog and confirms it.
+      /// </summary>
+      public static void AnswerFileDialog(string AFileName)
+      {
+         Answer(delegate(Form AForm)
+         {
+            if (AForm.GetType().Name != "DialogForm")
+               return false;
+            object VDialog = Field<object>(AForm, "owner");
+            Field<ComboBox>(VDialog, "fileNameComboBox").Text = AFileName;
+            Field<Button>(VDialog, "openSaveButton").PerformClick();
+            return true;
+         });
+      }
+
+      /// <summary>
+      /// Clicks AButton of the next message box and returns, through the array, its text.
+      /// </summary>
+      public static string[] AnswerMessageBox(string AButton)
+      {
+         string[] VText = new string[1];
+         Answer(delegate(Form AForm)
+         {
+            if (AForm.GetType().Name != "MessageBoxForm")
+               return false;
+            VText[0] = Field<string>(AForm, "msgbox_text");
+            foreach (Button VButton in Field<Button[]>(AForm, "buttons"))
+               if (VButton != null && VButton.Text == AButton)
+                  VButton.PerformClick();
+            return true;
+         });
+         return VText;
       }
 
       /// <summary>
