@@ -197,24 +197,6 @@ namespace Zaltarix.Tests
          }
       }
 
-      /// <summary>
-      /// Counts the pixels of AColor that the viewer shows, arrows included.
-      /// </summary>
-      private static int CountPixels(TViewerPictureBox AViewer, Color AColor)
-      {
-         int VCount = 0;
-         using (Bitmap VBitmap = new Bitmap(AViewer.Width, AViewer.Height))
-         {
-            using (Graphics VGraphics = Graphics.FromImage(VBitmap))
-               TTestHelper.Call(AViewer, "OnPaint", new PaintEventArgs(VGraphics, AViewer.ClientRectangle));
-            for (int x = 0; x < VBitmap.Width; x++)
-               for (int y = 0; y < VBitmap.Height; y++)
-                  if (VBitmap.GetPixel(x, y).ToArgb() == AColor.ToArgb())
-                     VCount++;
-         }
-         return VCount;
-      }
-
       [Fact]
       public void Position_BlueArrowInViewRedArrowOnTheEdgeOtherwiseAndNoneWithoutAFix()
       {
@@ -225,14 +207,14 @@ namespace Zaltarix.Tests
             TViewerPictureBox VViewer = Viewer(VForm);
             TTestHelper.Click(VForm, "menuItemGPS");
             Assert.True(TTestHelper.WaitFor(() => Label(VForm, "labelSpeed") != ""));
-            Assert.True(CountPixels(VViewer, Color.Blue) > 20);
-            Assert.Equal(0, CountPixels(VViewer, Color.Red));
+            Assert.True(TTestHelper.CountPixels(VViewer, Color.Blue) > 20);
+            Assert.Equal(0, TTestHelper.CountPixels(VViewer, Color.Red));
 
             // Zoomed in until the map fills the view, then panned until the position is below it.
             for (int i = 0; i < 10; i++)
                VViewer.ZoomView(VViewer.GetDisplayCenterPoint(), true);
             VViewer.MoveView(0, VViewer.Height);
-            Assert.True(CountPixels(VViewer, Color.Red) > 10);
+            Assert.True(TTestHelper.CountPixels(VViewer, Color.Red) > 10);
             VForm.Close();
          }
 
@@ -242,7 +224,7 @@ namespace Zaltarix.Tests
             ChooseMap(VForm, 0);
             TTestHelper.Click(VForm, "menuItemGPS");
             Assert.True(TTestHelper.WaitFor(() => Label(VForm, "labelSpeed") != ""));
-            Assert.Equal(0, CountPixels(Viewer(VForm), Color.Blue));
+            Assert.Equal(0, TTestHelper.CountPixels(Viewer(VForm), Color.Blue));
             VForm.Close();
          }
       }

@@ -170,6 +170,30 @@ namespace Zaltarix.Tests
       }
 
       /// <summary>
+      /// What the viewer shows, with what its AfterPaint handlers draw.
+      /// </summary>
+      public static Bitmap Snapshot(Control AViewer)
+      {
+         Bitmap VBitmap = new Bitmap(AViewer.Width, AViewer.Height);
+         using (Graphics VGraphics = Graphics.FromImage(VBitmap))
+            Call(AViewer, "OnPaint", new PaintEventArgs(VGraphics, AViewer.ClientRectangle));
+         return VBitmap;
+      }
+
+      public static int CountPixels(Control AViewer, Color AColor)
+      {
+         int VCount = 0;
+         using (Bitmap VBitmap = Snapshot(AViewer))
+         {
+            for (int x = 0; x < VBitmap.Width; x++)
+               for (int y = 0; y < VBitmap.Height; y++)
+                  if (VBitmap.GetPixel(x, y).ToArgb() == AColor.ToArgb())
+                     VCount++;
+         }
+         return VCount;
+      }
+
+      /// <summary>
       /// Pumps messages until ACondition holds or ten seconds pass.
       /// </summary>
       public static bool WaitFor(Func<bool> ACondition)
