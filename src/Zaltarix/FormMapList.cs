@@ -263,6 +263,14 @@ namespace Zaltarix
                             // The file is deleted before the list entry, and the finally block
                             // restores the cursor even if the delete throws.
                             File.Delete(Path.Combine(FMaps.Dir, mapItem.FileName));
+                            // While the entry is still listed, the grid lets go of its row: the
+                            // rebind below keeps the grid's current position and selection, so
+                            // after removing the last row they would point past the list.
+                            DataGridMaps.UnSelect(DataGridMaps.CurrentRowIndex);
+                            if (DataGridMaps.CurrentRowIndex > 0 && DataGridMaps.CurrentRowIndex == FMaps.Count - 1)
+                            {
+                                DataGridMaps.CurrentRowIndex--;
+                            };
                             FMaps.Remove(mapItem);
                             FMaps.Save();
                             DataGridMaps.DataSource = null;

@@ -3,6 +3,7 @@
  * Use map, Add, Remove, Callibrate, Import, Export and Cancel items.
  */
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.IO.Compression;
 using System.Windows.Forms;
@@ -173,6 +174,29 @@ namespace Zaltarix.Tests
          Assert.Single(VMaps);
          Assert.False(File.Exists(Path.Combine(VMaps.Dir, "south.jpg")));
          Assert.DoesNotContain("south", File.ReadAllText(Path.Combine(VMaps.Dir, "maps.xml")));
+      }
+
+      [Fact]
+      public void Remove_OfTheLastSelectedRowLeavesTheGridUsable()
+      {
+         TMapList VMaps = NewStore();
+         VMaps.Add(TTestHelper.MakeMap(VMaps.Dir, "west.jpg", 3));
+         using (FormMapList VForm = ShowForm(VMaps))
+         {
+            DataGrid VGrid = TTestHelper.Field<DataGrid>(VForm, "DataGridMaps");
+            VGrid.CurrentRowIndex = 2;
+            VGrid.Select(2);
+            TTestHelper.AnswerMessageBox("Yes");
+            TTestHelper.Click(VForm, "menuItemRemove");
+            Assert.Equal(2, VMaps.Count);
+
+            Rectangle VCell = VGrid.GetCellBounds(0, 0);
+            TTestHelper.Mouse(VGrid, "OnMouseDown", MouseButtons.Left, VCell.X + 2, VCell.Y + 2);
+            TTestHelper.Mouse(VGrid, "OnMouseUp", MouseButtons.Left, VCell.X + 2, VCell.Y + 2);
+            Assert.Same(VMaps[0], VForm.SelectedItem);
+            TTestHelper.Click(VForm, "menuItemUse");
+            Assert.Equal(DialogResult.OK, VForm.DialogResult);
+         }
       }
 
       [Fact]
