@@ -149,29 +149,30 @@ namespace Zaltarix
         }
 
         /// <summary>
-        /// Order parses as Int32. Text that fails to convert, including empty text, reads as 0,
-        /// which the order check rejects because its minimum is 1.
+        /// Order parses as a number, as the order check reads it, rounded to Int32. Text that fails
+        /// to convert, including empty text, reads as 0, which the order check rejects because its
+        /// minimum is 1.
         /// </summary>
         private int Order
         {
-            get { try { return Convert.ToInt32(textBoxOrder.Text); } catch { return 0; } }
+            get { try { return Convert.ToInt32(Convert.ToDouble(textBoxOrder.Text)); } catch { return 0; } }
             set { textBoxOrder.Text = value.ToString(); }
         }
 
         /// <summary>
-        /// The pixel getters convert through Int16, so non-numeric text or values outside
-        /// -32768..32767 read as 0 instead of throwing. The setters write plain text and so fire
-        /// the box's TextChanged handler.
+        /// The pixel getters parse a number, as the range check reads it, and round it through
+        /// Int16, so non-numeric text or values outside -32768..32767 read as 0 instead of
+        /// throwing. The setters write plain text and so fire the box's TextChanged handler.
         /// </summary>
         private int C1_X
         {
-            get { try { return Convert.ToInt16(textBoxC1X.Text); } catch { return 0; } }
+            get { try { return Convert.ToInt16(Convert.ToDouble(textBoxC1X.Text)); } catch { return 0; } }
             set { textBoxC1X.Text = value.ToString(); }
         }
 
         private int C1_Y
         {
-            get { try { return Convert.ToInt16(textBoxC1Y.Text); } catch { return 0; } }
+            get { try { return Convert.ToInt16(Convert.ToDouble(textBoxC1Y.Text)); } catch { return 0; } }
             set { textBoxC1Y.Text = value.ToString(); }
         }
 
@@ -189,13 +190,13 @@ namespace Zaltarix
 
         private int C2_X
         {
-            get { try { return Convert.ToInt16(textBoxC2X.Text); } catch { return 0; } }
+            get { try { return Convert.ToInt16(Convert.ToDouble(textBoxC2X.Text)); } catch { return 0; } }
             set { textBoxC2X.Text = value.ToString(); }
         }
 
         private int C2_Y
         {
-            get { try { return Convert.ToInt16(textBoxC2Y.Text); } catch { return 0; } }
+            get { try { return Convert.ToInt16(Convert.ToDouble(textBoxC2Y.Text)); } catch { return 0; } }
             set { textBoxC2Y.Text = value.ToString(); }
         }
 

@@ -707,6 +707,7 @@ namespace Zaltarix {
         labelSpeed.Text = "";
         labelHeading.Text = "";
       }
+      SetComponents();
       // Forces a repaint so the arrows follow the new position.
       ViewerPictureBoxMainView.Invalidate();
     }
@@ -779,8 +780,8 @@ namespace Zaltarix {
     }
 
     /// <summary>
-    /// Runs only at construction, after a map is loaded and when Info is toggled, so the enabled
-    /// states reflect the state at those moments.
+    /// Runs at construction, after a map is loaded, when Info is toggled and on each status
+    /// update, so Center Me follows the GPS position.
     /// </summary>
     private void SetComponents() {
       menuItemZoomOut.Enabled = ViewerPictureBoxMainView.Image != null;
@@ -816,6 +817,7 @@ namespace Zaltarix {
           SetComponents();
         }
       }
+      lFormMapList.Dispose();
     }
 
     private void menuItemExit_Click(object sender, System.EventArgs e) {
@@ -870,6 +872,7 @@ namespace Zaltarix {
       TVersion lVersionData = new TVersion(lVersionString);
       FormAbout lForm = new FormAbout(cProgramName, lVersionData.ToString());
       lForm.ShowDialog();
+      lForm.Dispose();
     }
 
     #endregion

@@ -55,12 +55,15 @@ namespace Zaltarix
         }
 
         /// <summary>
-        /// Reloads the list from storage and writes it straight back.
+        /// Reloads the list from storage, writes it straight back and rebinds the grid.
         /// </summary>
         private void buttonRefresh_Click(object sender, EventArgs e)
         {
             FMaps.Load();
             FMaps.Save();
+            DataGridMaps.DataSource = null;
+            DataGridMaps.DataSource = FMaps;
+            SetComponents();
         }
 
         /// <summary>
@@ -87,6 +90,7 @@ namespace Zaltarix
                     DataGridMaps.DataSource = FMaps;
                     SetComponents();
                 };
+                form.Dispose();
             }
         }
 
@@ -190,6 +194,7 @@ namespace Zaltarix
                 {
                     Bitmap loadingMap = new Bitmap(Path.Combine(fileNameDir, fileName));
                     isLoaded = (loadingMap.Width * loadingMap.Height * 3) <= mapItem.MaxByteSize;
+                    loadingMap.Dispose();
                 }
                 catch (OutOfMemoryException)
                 {
@@ -236,6 +241,7 @@ namespace Zaltarix
                         DataGridMaps.DataSource = FMaps;
                         SetComponents();
                     };
+                    form.Dispose();
                 }
             }
         }

@@ -131,7 +131,8 @@ namespace Zaltarix
       /// Walks the JPEG marker segments from the start of the file. Each pass reads the prefix byte
       /// and the marker code, then skips the payload using its big-endian length, which counts its
       /// own two bytes. The walk stops at the first 0xC0 frame header or at the end-of-image
-      /// marker. A file that ends before either marker makes ReadByte throw EndOfStreamException.
+      /// marker. A file that ends before either marker makes ReadByte throw EndOfStreamException;
+      /// the file is closed either way. The frame header holds the height before the width.
       /// </summary>
       private bool GetJpegDimension(string fileName, out int width, out int height)
       {
@@ -147,47 +148,52 @@ namespace Zaltarix
 
          BinaryReader reader = new BinaryReader(stream);
       
-         while(!found && !eof)
+         try
          {
-            reader.ReadByte();
-            byte code = reader.ReadByte();
-
-            int cnt = 0;
-            switch(code)
+            while(!found && !eof)
             {
-               case 0xD8: // SOI
-               case 0xD9: // EOI
-                  cnt = 0;
-                  break;
-               case 0xDD: // DRI
-                  cnt = 2;
-                  break;
-               default:
-                  int hi = reader.ReadByte();
-                  int lo = reader.ReadByte();
-                  cnt = (hi << 8 | lo) - 2;
-                  break;
-            }
+               reader.ReadByte();
+               byte code = reader.ReadByte();
 
-            if(code == 0xD9)
-               eof = true;
-         
-            if(cnt > 0)
-            {      
-               byte[] payload = reader.ReadBytes(cnt);
-                  // 0xC0 is baseline standard(huffman encoding)
-                  // 0xC1 is baseline optimized(huffman encoding)
-               if(code == 0xC0)
+               int cnt = 0;
+               switch(code)
                {
-                  width = (payload[1] << 8 | payload[2]);
-                  height = (payload[3] << 8 | payload[4]);
-                  found = true;
+                  case 0xD8: // SOI
+                  case 0xD9: // EOI
+                     cnt = 0;
+                     break;
+                  case 0xDD: // DRI
+                     cnt = 2;
+                     break;
+                  default:
+                     int hi = reader.ReadByte();
+                     int lo = reader.ReadByte();
+                     cnt = (hi << 8 | lo) - 2;
+                     break;
+               }
+
+               if(code == 0xD9)
+                  eof = true;
+         
+               if(cnt > 0)
+               {      
+                  byte[] payload = reader.ReadBytes(cnt);
+                     // 0xC0 is baseline standard(huffman encoding)
+                     // 0xC1 is baseline optimized(huffman encoding)
+                  if(code == 0xC0)
+                  {
+                     height = (payload[1] << 8 | payload[2]);
+                     width = (payload[3] << 8 | payload[4]);
+                     found = true;
+                  }
                }
             }
          }
-
-         reader.Close();
-         stream.Close();
+         finally
+         {
+            reader.Close();
+            stream.Close();
+         }
 
          return found;
       }

@@ -5,6 +5,7 @@
  */
 using System;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using welraRio.WindowsMobile.Goniometrics;
 using welraRio.WindowsMobile.Versions;
@@ -32,6 +33,18 @@ namespace Zaltarix.Tests
          Assert.False(TGoniometrics.VectorsIntersection_2D(new Point(5, 0), new Point(5, 2), new Point(0, 3), new Point(10, 3), out VFrom, out VTo));
 
          Assert.False(TGoniometrics.VectorsIntersection_2D(new Point(0, 0), new Point(1, 1), new Point(5, 5), new Point(6, 7), out VFrom, out VTo));
+
+         // Overlapping segments of one falling line share the part from (5,5) to (10,0).
+         Assert.True(TGoniometrics.VectorsIntersection_2D(new Point(0, 10), new Point(10, 0), new Point(5, 5), new Point(15, -5), out VFrom, out VTo));
+         Assert.Equal(new Point(5, 5), VFrom);
+         Assert.Equal(new Point(10, 0), VTo);
+      }
+
+      [Fact]
+      public void VectorCenter_1D_IsTheMiddleOfTheInterval()
+      {
+         Assert.Equal(20, TGoniometrics.VectorCenter_1D(10, 31));
+         Assert.Equal(21, TGoniometrics.VectorCenter_1D(31, 10));
       }
 
       [Fact]
@@ -80,7 +93,7 @@ namespace Zaltarix.Tests
       }
 
       [Fact]
-      public void Viewer_ZoomViewToFullOutShowsTheWholeImageCentred()
+      public void Viewer_ZoomViewToFullOutShowsTheWholeImageCentredAndToRatioOneImagePixelAScreenPixel()
       {
          using (TViewerPictureBox VViewer = new TViewerPictureBox())
          {
@@ -90,6 +103,11 @@ namespace Zaltarix.Tests
             Rectangle VView = VViewer.SourceView;
             Assert.True(VView.Left <= 0 && VView.Top <= 0 && VView.Right >= 800 && VView.Bottom >= 600);
             Assert.Equal(new Point(400, 300), VViewer.GetSourceViewCenterPoint());
+
+            VViewer.ZoomViewToRatio(VViewer.GetDisplayCenterPoint());
+            Assert.InRange(VViewer.SourceView.Width, 199, 201);
+            Assert.InRange(VViewer.SourceView.Height, 99, 101);
+            Assert.InRange(VViewer.GetSourceViewCenterPoint().X - 400, -5, 5);
          }
       }
 
@@ -114,6 +132,11 @@ namespace Zaltarix.Tests
          Assert.Equal(45, VLa, 9);
          Assert.True(VItem.CheckCallibrationValidity());
          Assert.Equal("(1)map", VItem.ToString());
+
+         object[] VArgs = new object[] { Path.Combine(VDir, "map.jpg"), 0, 0 };
+         Assert.True((bool)TTestHelper.Call(VItem, "GetJpegDimension", VArgs));
+         Assert.Equal(800, VArgs[1]);
+         Assert.Equal(600, VArgs[2]);
       }
 
       [Fact]

@@ -235,9 +235,10 @@ namespace Zaltarix.Tests
          SetNmeaLog("A");
          using (FormMain VForm = NewMain())
          {
+            ChooseMap(VForm, 0);
+            Assert.False(TTestHelper.Field<MenuItem>(VForm, "menuItemCenterMe").Enabled);
             TTestHelper.Click(VForm, "menuItemGPS");
             Assert.True(TTestHelper.WaitFor(() => Label(VForm, "labelSpeed") != ""));
-            ChooseMap(VForm, 0);
             Assert.True(TTestHelper.Field<MenuItem>(VForm, "menuItemCenterMe").Enabled);
             TViewerPictureBox VViewer = Viewer(VForm);
             VViewer.MoveView(-50, -30);
@@ -252,6 +253,9 @@ namespace Zaltarix.Tests
             Point VCenter = VViewer.GetDisplayCenterPoint();
             Assert.InRange(VPosition.X - VCenter.X, -1, 1);
             Assert.InRange(VPosition.Y - VCenter.Y, -1, 1);
+
+            TTestHelper.Click(VForm, "menuItemGPS");
+            Assert.True(TTestHelper.WaitFor(() => !TTestHelper.Field<MenuItem>(VForm, "menuItemCenterMe").Enabled));
             VForm.Close();
          }
       }

@@ -197,9 +197,9 @@ namespace welraRio.WindowsMobile.Goniometrics
       /// <returns>Punto centrale del vettore</returns>
       public static int VectorCenter_1D(int AVectorAFrom, int AVectorATo)
       {
-         // Integer division truncates toward zero and keeps the sign of the span: 10 to 31 gives
-         // 10, and 31 to 10 gives −10.
-         int VResult = (AVectorATo - AVectorAFrom) / 2;
+         // Half the span, truncated toward zero, is added to the start: 10 to 31 gives 20, and
+         // 31 to 10 gives 21.
+         int VResult = AVectorAFrom + (AVectorATo - AVectorAFrom) / 2;
          return VResult;
       }
 
@@ -350,12 +350,12 @@ namespace welraRio.WindowsMobile.Goniometrics
                if (VLine1Q == VLine2Q)
                {
                   // The two segments lie on the same line, so the overlap is built from the shared
-                  // X and Y ranges. Parallel lines with different intercepts fall through and
-                  // return false.
+                  // X and Y ranges; on a falling line the lowest X pairs with the highest Y.
+                  // Parallel lines with different intercepts fall through and return false.
                   AItsFrom.X = VF1PosX;
-                  AItsFrom.Y = VF2PosX;
+                  AItsFrom.Y = VLine1M < 0 ? VF2PosY : VF2PosX;
                   AItsTo.X = VF1PosY;
-                  AItsTo.Y = VF2PosY;
+                  AItsTo.Y = VLine1M < 0 ? VF2PosX : VF2PosY;
                   VResult = true;
                }
             }

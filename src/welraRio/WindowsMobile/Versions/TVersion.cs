@@ -27,6 +27,7 @@ namespace welraRio.WindowsMobile.Versions
       {
          // Fields that parsing never reaches stay at zero. A non-numeric part, or one above 255,
          // makes Convert.ToByte throw out of the constructor.
+         FRaw = AVersion;
          this.Parse(AVersion);
       }
 

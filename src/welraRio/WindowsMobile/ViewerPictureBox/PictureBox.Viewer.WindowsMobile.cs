@@ -95,19 +95,20 @@ public class TViewerPictureBox : PictureBox, ISupportInitialize
 	public void Load (string filePath)
 	{
 		// Reads the whole file into memory before decoding, so the bitmap is built from a memory
-		// stream rather than the file stream.
-		using (System.IO.FileStream fs = new System.IO.FileStream(filePath, System.IO.FileMode.Open)) {
+		// stream rather than the file stream. The bitmap reads from that stream for as long as it
+		// lives, so the stream is left open for it.
+		using (System.IO.FileStream fs = new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read)) {
 			byte[] data = new byte[fs.Length];
 			fs.Read (data,0,(int)fs.Length);
-			using (System.IO.MemoryStream msImage = new System.IO.MemoryStream(data)) {
-				// The previous image is disposed before replacement, and assigning through the
-				// Image property resets the view to 1:1 at the image origin.
-				if (Image != null) {
-					Image.Dispose ();
-				}
-				Image = new Bitmap(msImage);
-				SizeMode = PictureBoxSizeMode.StretchImage;
+			System.IO.MemoryStream msImage = new System.IO.MemoryStream(data);
+			// The previous image is disposed only once the new one is built, and assigning
+			// through the Image property resets the view to 1:1 at the image origin.
+			Bitmap bitmap = new Bitmap(msImage);
+			if (Image != null) {
+				Image.Dispose ();
 			}
+			Image = bitmap;
+			SizeMode = PictureBoxSizeMode.StretchImage;
 		}
 	}
 
@@ -147,8 +148,9 @@ public class TViewerPictureBox : PictureBox, ISupportInitialize
 			MoveViewLow (ADisplayXMove: e.X - FMouseDownLastPoint.X, ADisplayYMove: e.Y - FMouseDownLastPoint.Y, AGUIActionAllowed: FGUIActionAllowed);
 		}
 		// Stored so the next event's delta and direction are measured from this event, not from
-		// the press.
-		FMouseDownLastPoint = new Point(e.X, e.Y);
+		// the press. A pan measures from where the pressed image point now shows, so moves of less
+		// than one image pixel add up instead of being rounded away one by one.
+		FMouseDownLastPoint = FMode == ViewerPictureBoxActionMode.Zoom ? new Point(e.X, e.Y) : SourcePointToDisplayPoint(FPinPointSourcePosition);
 	}
 
 	/// <summary>
@@ -438,16 +440,20 @@ public class TViewerPictureBox : PictureBox, ISupportInitialize
 	/// </summary>
 	public void ZoomViewToRatio(Point ADisplayPinPoint)
 	{
-		// The view is first centred on the pin's image point, and the width and height are then
-		// rebuilt from that point's distances to each edge.
+		// The view is first centred on the pin's image point, and the view is then rebuilt from
+		// that point's distances to each edge, turned into display pixels, which at 1:1 are image
+		// pixels.
 		Point PinPointSourcePosition = DisplayPointToSourcePoint(ADisplayPinPoint);
 		CenterOnSourcePoint (PinPointSourcePosition);
-		int sourceXLow = PinPointSourcePosition.X - FViewRect.Left;
-		int sourceXHigh = FViewRect.Right - PinPointSourcePosition.X;
-		int sourceYLow = PinPointSourcePosition.Y - FViewRect.Top;
-		int sourceYHigh = FViewRect.Bottom - PinPointSourcePosition.Y;
+		double koef = GetImagePixelsOnDisplayPixel(ALast:false);
+		int sourceXLow = SourceDistanceToDisplayDistance(PinPointSourcePosition.X - FViewRect.Left, koef);
+		int sourceXHigh = SourceDistanceToDisplayDistance(FViewRect.Right - PinPointSourcePosition.X, koef);
+		int sourceYLow = SourceDistanceToDisplayDistance(PinPointSourcePosition.Y - FViewRect.Top, koef);
+		int sourceYHigh = SourceDistanceToDisplayDistance(FViewRect.Bottom - PinPointSourcePosition.Y, koef);
 		// Recalculate the view rect size
+		FViewRect.X = PinPointSourcePosition.X - sourceXLow;
 		FViewRect.Width = sourceXLow + sourceXHigh;
+		FViewRect.Y = PinPointSourcePosition.Y - sourceYLow;
 		FViewRect.Height = sourceYLow + sourceYHigh;
 		if (Image != null) {
 			Invalidate ();
