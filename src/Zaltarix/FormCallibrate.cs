@@ -28,7 +28,7 @@ namespace Zaltarix
         private const string cMapCalError = "Map callibration error";
 
         // Reference to the first main menu entry
-        private MenuItem FMainMenu;
+        private MenuItem FMenuItemMode;
 
         public FormCallibrate()
         {
@@ -37,11 +37,11 @@ namespace Zaltarix
             InitializeComponent();
 
             // Get reference to main menu
-            FMainMenu = menuItemMenu.Parent.MenuItems[0];
+            FMenuItemMode = menuItemMenu.Parent.MenuItems[0];
 
             // viewer events
             ViewerPictureBoxAssign.AfterPaint += new PaintEventHandler(tViewerPictureBox1_Paint);
-            // ModeChange relabels FMainMenu, which is the first top-level menu item taken just
+            // ModeChange relabels FMenuItemMode, which is the first top-level menu item taken just
             // above; in the designer layout that is the Mode soft key.
             ViewerPictureBoxAssign.ModeChange += new ViewerPictureBoxActionModeChangeHandler(ViewerModeChangeHandler);
 
@@ -70,7 +70,7 @@ namespace Zaltarix
         {
             // The name of the new mode, such as Move or Zoom, becomes the soft key caption, so the
             // user sees what the arrow keys will do.
-            FMainMenu.Text = e.Mode.ToString();
+            FMenuItemMode.Text = e.Mode.ToString();
         }
 
         // Update the form

@@ -111,7 +111,7 @@ namespace Zaltarix {
     private System.Windows.Forms.Label labelInfoLo;
     private System.Windows.Forms.MenuItem menuItem3;
     private System.Windows.Forms.MenuItem menuItem2;
-    private System.Windows.Forms.MenuItem menuItem1;
+    private System.Windows.Forms.MenuItem menuItemExit;
     private System.Windows.Forms.MenuItem menuItem4;
     private System.Windows.Forms.MenuItem menuItemInfo;
     private System.Windows.Forms.Label labelAltitude;
@@ -142,7 +142,7 @@ namespace Zaltarix {
       this.menuItemCenterMe = new System.Windows.Forms.MenuItem();
       this.menuItem2 = new System.Windows.Forms.MenuItem();
       this.menuItemAbout = new System.Windows.Forms.MenuItem();
-      this.menuItem1 = new System.Windows.Forms.MenuItem();
+      this.menuItemExit = new System.Windows.Forms.MenuItem();
       this.panelStatus = new System.Windows.Forms.Panel();
       this.labelSats = new System.Windows.Forms.Label();
       this.labelGPSState = new System.Windows.Forms.Label();
@@ -185,7 +185,7 @@ namespace Zaltarix {
       this.menuItemMenu.MenuItems.Add(this.menuItemCenterMe);
       this.menuItemMenu.MenuItems.Add(this.menuItem2);
       this.menuItemMenu.MenuItems.Add(this.menuItemAbout);
-      this.menuItemMenu.MenuItems.Add(this.menuItem1);
+      this.menuItemMenu.MenuItems.Add(this.menuItemExit);
       this.menuItemMenu.Text = "Menu";
       // 
       // menuItemMaps
@@ -230,10 +230,10 @@ namespace Zaltarix {
       this.menuItemAbout.Text = "About";
       this.menuItemAbout.Click += new System.EventHandler(this.menuItemAbout_Click);
       // 
-      // menuItem1
+      // menuItemExit
       // 
-      this.menuItem1.Text = "Exit";
-      this.menuItem1.Click += new System.EventHandler(this.menuItemExit_Click);
+      this.menuItemExit.Text = "Exit";
+      this.menuItemExit.Click += new System.EventHandler(this.menuItemExit_Click);
       // 
       // panelStatus
       // 
@@ -441,7 +441,7 @@ namespace Zaltarix {
       // The first top-level menu item is the Mode item; its text is later overwritten with the
       // viewer's current mode. It is assigned before Mode is set below, in case that setter raises
       // ModeChange, whose handler writes to this field.
-      FMainMenu = (MenuItem)this.menuItemMenu.Parent.MenuItems[0];
+      FMenuItemMode = this.menuItemMenu.Parent.MenuItems[0];
       ViewerPictureBoxMainView.Mode = ViewerPictureBoxActionMode.Move;
       SetComponents();
     }
@@ -656,8 +656,7 @@ namespace Zaltarix {
     #region Support-Funktionen
 
     private string GetGPSStateText(GpsServiceState AState) {
-      string lResult = String.Format(cGPSStatus, AState.ToString());
-      return lResult;
+      return String.Format(cGPSStatus, AState.ToString());
     }
 
     private string GetSatsText(int ACount) {
@@ -669,18 +668,14 @@ namespace Zaltarix {
     /// handlers.
     /// </summary>
     private void UpdateStatus(object ASender, System.EventArgs e) {
-      bool lDeviceStateAssigned = false;
-      if (FDeviceState != null) lDeviceStateAssigned = true;
-      if (lDeviceStateAssigned) {
+      if (FDeviceState != null) {
         labelGPSState.Text = GetGPSStateText(FDeviceState.DeviceState);
       }
       else {
         // With no device state (GPS never opened or just closed), the label shows Off.
         labelGPSState.Text = GetGPSStateText(GpsServiceState.Off);
       }
-      bool LPositionAssigned = false;
-      if (FPosition != null) LPositionAssigned = true;
-      if (LPositionAssigned) {
+      if (FPosition != null) {
         double lRef;
         if (FMapItem == null) {
           lRef = 0d;
@@ -700,7 +695,7 @@ namespace Zaltarix {
         labelSpeed.Text = String.Format("{0:0.0} " + cKMProHUnit, KnotsToKMProH(FPosition.Speed));
       }
       else {
-        labelSats.Text = GetSatsText(0); ;
+        labelSats.Text = GetSatsText(0);
         labelInfoLo.Text = "";
         labelInfoLa.Text = "";
         labelAltitude.Text = "";
@@ -714,8 +709,7 @@ namespace Zaltarix {
 
     private double KnotsToKMProH(double AKnots) {
       // Example: 10 knots × 1.852 = 18.52 km/h.
-      double lResult = AKnots * cKMProHOnOneKnot;
-      return lResult;
+      return AKnots * cKMProHOnOneKnot;
     }
 
     #endregion
@@ -740,15 +734,15 @@ namespace Zaltarix {
     /// Shows the viewer's new mode as the text of the Mode menu item.
     /// </summary>
     private void ViewerModeChangeHandler(object Sender, ViewerPictureBoxActionModeChange e) {
-      FMainMenu.Text = e.Mode.ToString();
+      FMenuItemMode.Text = e.Mode.ToString();
     }
 
     private string GetLocalStorageDir() {
       string result;
       // Maps are stored in a folder named after the assembly inside the application data folder.
-      string FAppName = System.Reflection.Assembly.GetExecutingAssembly().GetName().Name;
+      string lAppName = System.Reflection.Assembly.GetExecutingAssembly().GetName().Name;
       result = getSpecialFolderPath(CSIDL.CSIDL_APPDATA);
-      result = Path.Combine(result, FAppName);
+      result = Path.Combine(result, lAppName);
       return result;
     }
 
@@ -928,7 +922,7 @@ namespace Zaltarix {
     /// <summary>
     /// The Mode menu item, whose text shows the viewer's current mode.
     /// </summary>
-    private System.Windows.Forms.MenuItem FMainMenu;
+    private System.Windows.Forms.MenuItem FMenuItemMode;
     #endregion
     #endregion
   }

@@ -90,12 +90,12 @@ namespace Zaltarix.Tests
          Assert.Equal("Zaltarix", VForm.Text);
          Assert.Equal("GPS: Off", Label(VForm, "labelGPSState"));
          Assert.Equal("Sats: 0", Label(VForm, "labelSats"));
-         Assert.Equal("Move", TTestHelper.Field<MenuItem>(VForm, "FMainMenu").Text);
+         Assert.Equal("Move", TTestHelper.Field<MenuItem>(VForm, "FMenuItemMode").Text);
          Assert.True(Directory.Exists(Path.Combine(VStore, "TMP")));
          Assert.False(File.Exists(VDap));
          Assert.False(File.Exists(Path.Combine(VStore, "maps.xml")));
 
-         TTestHelper.Click(VForm, "menuItem1");
+         TTestHelper.Click(VForm, "menuItemExit");
          Assert.True(VForm.IsDisposed);
          Assert.Contains("north.jpg", File.ReadAllText(Path.Combine(VStore, "maps.xml")));
 
@@ -267,7 +267,7 @@ namespace Zaltarix.Tests
          {
             ChooseMap(VForm, 0);
             TViewerPictureBox VViewer = Viewer(VForm);
-            MenuItem VMode = TTestHelper.Field<MenuItem>(VForm, "FMainMenu");
+            MenuItem VMode = TTestHelper.Field<MenuItem>(VForm, "FMenuItemMode");
             Rectangle VStart = VViewer.SourceView;
             double VScale = VStart.Width / (double)VViewer.ClientRectangle.Width;
             TTestHelper.Key(VForm, Keys.Right);
@@ -311,7 +311,7 @@ namespace Zaltarix.Tests
             TTestHelper.Mouse(VViewer, "OnMouseMove", MouseButtons.None, VPress.X + 60, VPress.Y + 40);
             Assert.Equal(VDragged, VViewer.SourceView);
 
-            TTestHelper.Click(VForm, "FMainMenu");
+            TTestHelper.Click(VForm, "FMenuItemMode");
             TTestHelper.Mouse(VViewer, "OnMouseDown", MouseButtons.Left, VPress.X, VPress.Y);
             TTestHelper.Mouse(VViewer, "OnMouseMove", MouseButtons.Left, VPress.X, VPress.Y - 5);
             Assert.True(VViewer.SourceView.Width < VDragged.Width);
