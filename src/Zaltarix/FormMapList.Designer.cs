@@ -92,7 +92,7 @@ namespace Zaltarix
             // menuItemCancel
             // 
             this.menuItemCancel.Text = "Cancel";
-            this.menuItemCancel.Click += new System.EventHandler(this.menuItemCancel2_Click);
+            this.menuItemCancel.Click += new System.EventHandler(this.menuItemCancel_Click);
             // 
             // menuItem3
             // 
@@ -101,17 +101,17 @@ namespace Zaltarix
             // menuItemAdd
             // 
             this.menuItemAdd.Text = "Add";
-            this.menuItemAdd.Click += new System.EventHandler(this.buttonAdd_Click);
+            this.menuItemAdd.Click += new System.EventHandler(this.menuItemAdd_Click);
             // 
             // menuItemRemove
             // 
             this.menuItemRemove.Text = "Remove";
-            this.menuItemRemove.Click += new System.EventHandler(this.buttonRemove_Click);
+            this.menuItemRemove.Click += new System.EventHandler(this.menuItemRemove_Click);
             // 
             // menuItemCallibrate
             // 
             this.menuItemCallibrate.Text = "Callibrate";
-            this.menuItemCallibrate.Click += new System.EventHandler(this.buttonCallibrate_Click);
+            this.menuItemCallibrate.Click += new System.EventHandler(this.menuItemCallibrate_Click);
             // 
             // menuItem1
             // 
@@ -136,7 +136,7 @@ namespace Zaltarix
             // menuItemAllMaps
             // 
             this.menuItemAllMaps.Text = "All maps";
-            this.menuItemAllMaps.Click += new System.EventHandler(this.menuItemExport_Click);
+            this.menuItemAllMaps.Click += new System.EventHandler(this.menuItemAllMaps_Click);
             // 
             // tMapListBindingSource
             // 

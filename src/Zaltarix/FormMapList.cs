@@ -70,7 +70,7 @@ namespace Zaltarix
         /// FormCallibrate gets the live item, not a copy, so on OK the item is already changed.
         /// This handler then re-sorts by order, saves, and rebinds.
         /// </summary>
-        private void buttonCallibrate_Click(object sender, EventArgs e)
+        private void menuItemCallibrate_Click(object sender, EventArgs e)
         {
             TMapItem mapItem = SelectedItem;
             if (mapItem != null)
@@ -154,7 +154,7 @@ namespace Zaltarix
         /// Appends "_B" until the name is free in FMaps.Dir and returns only the file name, not a
         /// path. For example, if map.jpg and map_B.jpg exist, it returns map_B_B.jpg.
         /// </summary>
-        private string GetUnicateFileName(string ADir, string AFileName)
+        private string GetUniqueFileName(string ADir, string AFileName)
         {
             string startName = Path.GetFileNameWithoutExtension(AFileName);
             string extName = Path.GetExtension(AFileName);
@@ -166,7 +166,7 @@ namespace Zaltarix
             return startName + tailName + extName;
         }
 
-        private void buttonAdd_Click(object sender, EventArgs e)
+        private void menuItemAdd_Click(object sender, EventArgs e)
         {
             welraRio.WindowsMobile.FileDialogEx.FileDialogEx FileDlg = new welraRio.WindowsMobile.FileDialogEx.FileDialogEx();
             FileDlg.DialogMode = welraRio.WindowsMobile.FileDialogEx.FileDialogExMode.FileOpenDialog;
@@ -182,7 +182,7 @@ namespace Zaltarix
 
                 // The target name is fixed before the calibration dialog runs, so the check
                 // reflects the store as it is at this moment.
-                string unicateFileName = GetUnicateFileName(FMaps.Dir, fileName);
+                string uniqueFileName = GetUniqueFileName(FMaps.Dir, fileName);
 
                 TMapItem mapItem = new TMapItem(fileNameDir);
 
@@ -228,12 +228,12 @@ namespace Zaltarix
 
                     if (form.ShowDialog() == DialogResult.OK)
                     {
-                        File.Copy(FileDlg.FileName, Path.Combine(FMaps.Dir, unicateFileName));
+                        File.Copy(FileDlg.FileName, Path.Combine(FMaps.Dir, uniqueFileName));
                         TMapItem newMapItem;
                         // The stored item is a clone rooted at FMaps.Dir and renamed to the unique
                         // file name. The calibrated item itself still points at the source folder.
                         newMapItem = mapItem.Clone(FMaps.Dir);
-                        newMapItem.FileName = unicateFileName;
+                        newMapItem.FileName = uniqueFileName;
                         FMaps.Add(newMapItem);
                         FMaps.Sort(FMaps.CompareByOrder);
                         FMaps.Save();
@@ -246,7 +246,7 @@ namespace Zaltarix
             }
         }
 
-        private void buttonRemove_Click(object sender, EventArgs e)
+        private void menuItemRemove_Click(object sender, EventArgs e)
         {
             TMapItem mapItem;
 
@@ -297,7 +297,7 @@ namespace Zaltarix
             SetComponents();
         }
 
-        private void menuItemCancel2_Click(object sender, EventArgs e)
+        private void menuItemCancel_Click(object sender, EventArgs e)
         {
             this.DialogResult = DialogResult.Cancel;
             this.Close();
@@ -354,7 +354,7 @@ namespace Zaltarix
             }
         }
 
-        private void menuItemExport_Click(object sender, EventArgs e)
+        private void menuItemAllMaps_Click(object sender, EventArgs e)
         {
             // With an empty list no dialog is shown at all.
             if (FMaps.Count > 0)
