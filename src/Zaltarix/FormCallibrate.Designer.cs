@@ -110,7 +110,7 @@ namespace Zaltarix
             // menuItemOK
             // 
             this.menuItemOK.Text = "OK";
-            this.menuItemOK.Click += new System.EventHandler(this.buttonSelect_Click);
+            this.menuItemOK.Click += new System.EventHandler(this.menuItemOK_Click);
             // 
             // menuItemCancel
             // 

@@ -40,7 +40,7 @@ namespace Zaltarix
             FMenuItemMode = menuItemMenu.Parent.MenuItems[0];
 
             // viewer events
-            ViewerPictureBoxAssign.AfterPaint += new PaintEventHandler(tViewerPictureBox1_Paint);
+            ViewerPictureBoxAssign.AfterPaint += new PaintEventHandler(ViewerPictureBoxAssign_Paint);
             // ModeChange relabels FMenuItemMode, which is the first top-level menu item taken just
             // above; in the designer layout that is the Mode soft key.
             ViewerPictureBoxAssign.ModeChange += new ViewerPictureBoxActionModeChangeHandler(ViewerModeChangeHandler);
@@ -91,7 +91,7 @@ namespace Zaltarix
             // OK visible?
             bool LError = FOrderError | FC1XError | FC1YError | FC1GeoXError | FC1GeoYError | FC2XError | FC2YError | FC2GeoXError | FC2GeoYError;
             // The bitwise OR evaluates all nine flags, and any failed check disables OK. This also
-            // blocks the Enter path, because buttonSelect_Click tests this Enabled state.
+            // blocks the Enter path, because menuItemOK_Click tests this Enabled state.
             menuItemOK.Enabled = !LError;
 
             // Name colors    
@@ -310,7 +310,7 @@ namespace Zaltarix
         }
 
         // Validate the callibration and accept the form values
-        private void buttonSelect_Click(object sender, EventArgs e)
+        private void menuItemOK_Click(object sender, EventArgs e)
         {
             // Can safe button enable?
             if (menuItemOK.Enabled)
@@ -398,7 +398,7 @@ namespace Zaltarix
                 return;
             }
 
-            int LDelta = Math.Abs(360);
+            int LDelta = 360;
             AMin = ACenter - LDelta;
             AMax = ACenter + LDelta;
         }
@@ -679,7 +679,7 @@ namespace Zaltarix
         /// positions in the text boxes, adds the centre cross in edit modes, and then refreshes the
         /// form.
         /// </summary>
-        private void tViewerPictureBox1_Paint(object sender, PaintEventArgs e)
+        private void ViewerPictureBoxAssign_Paint(object sender, PaintEventArgs e)
         {
             //Draw C1
             FDrawCorner.X = C1_X;
@@ -749,10 +749,7 @@ namespace Zaltarix
         {
             // Takes the view's centre in display coordinates and maps it back to source image
             // pixels through the viewer, so the result follows the current pan and zoom.
-            Point LResult;
-            Point LDisplayCenter = ViewerPictureBoxAssign.GetDisplayCenterPoint();
-            LResult = ViewerPictureBoxAssign.DisplayPointToSourcePoint(LDisplayCenter);
-            return LResult;
+            return ViewerPictureBoxAssign.DisplayPointToSourcePoint(ViewerPictureBoxAssign.GetDisplayCenterPoint());
         }
 
         /// <summary>
@@ -858,7 +855,7 @@ namespace Zaltarix
             SetComponents();
         }
 
-        private void menuItemFocus_C1la_Click(object sender, EventArgs e)
+        private void menuItemFocus_C1La_Click(object sender, EventArgs e)
         {
             textBoxC1La.Focus();
             SetComponents();
@@ -893,7 +890,7 @@ namespace Zaltarix
             SetComponents();
         }
 
-        private void menuItemFocs_Name_Click(object sender, EventArgs e)
+        private void menuItemFocus_Name_Click(object sender, EventArgs e)
         {
             textBoxName.Focus();            
             SetComponents();
@@ -940,7 +937,7 @@ namespace Zaltarix
                 // that corner.
                 switch (FFormMode)
                 {
-                    case TFormGeoAssignMode.tfgam_View: buttonSelect_Click(this, e); break;
+                    case TFormGeoAssignMode.tfgam_View: menuItemOK_Click(this, e); break;
                     case TFormGeoAssignMode.tfgam_C1Edit: buttonC1FromCenter_Click(this, e); break;
                     case TFormGeoAssignMode.tfgam_C2Edit: buttonC2FromCenter_Click(this, e); break;
                 }
