@@ -40,14 +40,14 @@ namespace welraRio.WindowsMobile.Goniometrics
          if (VdX != 0)
          {
             // Calcolo della tangente dell'angolo
-            VAngle = Math.Atan((double)VdY / (double)VdX);
+            VAngle = Math.Atan((double)VdY / VdX);
 
             // Gestione quadranti
             if (VdX > 0)
             {
               if (VdY <= 0)
                   if (VdY < 0)
-                     VAngle = VAngle + 2 * Math.PI;
+                     VAngle = VAngle + cFullRad;
             }
             else
                VAngle = VAngle + Math.PI;
@@ -73,9 +73,7 @@ namespace welraRio.WindowsMobile.Goniometrics
       public static double InverseAngle(double AAngle)
       {
          // Adding π and normalizing keeps the result in [0, 2π): 7π/4 becomes 11π/4 and then 3π/4.
-         double S = AAngle + Math.PI;
-         AAngle = NormalizeRad(S);
-         return AAngle;
+         return NormalizeRad(AAngle + Math.PI);
       }
 
       /// <summary>
@@ -199,8 +197,7 @@ namespace welraRio.WindowsMobile.Goniometrics
       {
          // Half the span, truncated toward zero, is added to the start: 10 to 31 gives 20, and
          // 31 to 10 gives 21.
-         int VResult = AVectorAFrom + (AVectorATo - AVectorAFrom) / 2;
-         return VResult;
+         return AVectorAFrom + (AVectorATo - AVectorAFrom) / 2;
       }
 
       /// <summary>
@@ -282,12 +279,10 @@ namespace welraRio.WindowsMobile.Goniometrics
          AItsTo = new Point();
 
          // Both vectors have both X and Y shared
-         int VF1PosX, VF1PosY, VF2PosX, VF2PosY;
-         // VF1PosX and VF1PosY receive the start and end of the shared X range, and VF2PosX and
-         // VF2PosY those of the shared Y range. If either range is empty, the segments cannot meet
-         // and the method returns false.
-         bool VF1Its = VectorsIntersection_1D(AVector1From.X, AVector1To.X, AVector2From.X, AVector2To.X, out VF1PosX, out VF1PosY);
-         bool VF2Its = VectorsIntersection_1D(AVector1From.Y, AVector1To.Y, AVector2From.Y, AVector2To.Y, out VF2PosX, out VF2PosY);
+         int VItsFromX, VItsToX, VItsFromY, VItsToY;
+         // If either shared range is empty, the segments cannot meet and the method returns false.
+         bool VF1Its = VectorsIntersection_1D(AVector1From.X, AVector1To.X, AVector2From.X, AVector2To.X, out VItsFromX, out VItsToX);
+         bool VF2Its = VectorsIntersection_1D(AVector1From.Y, AVector1To.Y, AVector2From.Y, AVector2To.Y, out VItsFromY, out VItsToY);
 
          if (VF1Its & VF2Its)
          {
@@ -299,14 +294,14 @@ namespace welraRio.WindowsMobile.Goniometrics
 
             // Vector 1 coefficients
             if (AVector1To.X != AVector1From.X)
-               VLine1M = (double)(AVector1To.Y - AVector1From.Y) / (double)(AVector1To.X - AVector1From.X);
+               VLine1M = (double)(AVector1To.Y - AVector1From.Y) / (AVector1To.X - AVector1From.X);
             // A vertical segment keeps slope 0 and takes its starting Y as intercept. The branches
             // below deal with vertical segments before either value is used as a line.
             VLine1Q = AVector1From.Y - VLine1M * AVector1From.X;
 
             // Vector 2 coefficients
             if (AVector2To.X != AVector2From.X)
-               VLine2M = (double)(AVector2To.Y - AVector2From.Y) / (double)(AVector2To.X - AVector2From.X);
+               VLine2M = (double)(AVector2To.Y - AVector2From.Y) / (AVector2To.X - AVector2From.X);
             VLine2Q = AVector2From.Y - VLine2M * AVector2From.X;
 
             // Both vectors vertical
@@ -315,9 +310,9 @@ namespace welraRio.WindowsMobile.Goniometrics
                // Both segments are vertical: the X overlap already forces a common X, so the
                // result runs along it over the shared Y range.
                AItsFrom.X = AVector1To.X;
-               AItsFrom.Y = VF2PosX;
+               AItsFrom.Y = VItsFromY;
                AItsTo.X = AVector1To.X;
-               AItsTo.Y = VF2PosY;
+               AItsTo.Y = VItsToY;
                VResult = true;
             }
             // Vector 1 vertical
@@ -329,7 +324,7 @@ namespace welraRio.WindowsMobile.Goniometrics
                AItsFrom.Y = Convert.ToInt32(VLine2M * AItsFrom.X + VLine2Q);
                AItsTo.X = AItsFrom.X;
                AItsTo.Y = AItsFrom.Y;
-               VResult = VectorsIntersection_1D(AVector1From.Y, AVector1To.Y, AItsFrom.Y, AItsFrom.Y, out VF2PosX, out VF2PosY);
+               VResult = VectorsIntersection_1D(AVector1From.Y, AVector1To.Y, AItsFrom.Y, AItsFrom.Y, out VItsFromY, out VItsToY);
             }
 
             // Vector 2 vertical
@@ -340,7 +335,7 @@ namespace welraRio.WindowsMobile.Goniometrics
                AItsFrom.Y = Convert.ToInt32(VLine1M * AItsFrom.X + VLine1Q);
                AItsTo.X = AItsFrom.X;
                AItsTo.Y = AItsFrom.Y;
-               VResult = VectorsIntersection_1D(AVector2From.Y, AVector2To.Y, AItsFrom.Y, AItsFrom.Y, out VF2PosX, out VF2PosY);
+               VResult = VectorsIntersection_1D(AVector2From.Y, AVector2To.Y, AItsFrom.Y, AItsFrom.Y, out VItsFromY, out VItsToY);
             }
 
             // If slopes are equal
@@ -352,10 +347,10 @@ namespace welraRio.WindowsMobile.Goniometrics
                   // The two segments lie on the same line, so the overlap is built from the shared
                   // X and Y ranges; on a falling line the lowest X pairs with the highest Y.
                   // Parallel lines with different intercepts fall through and return false.
-                  AItsFrom.X = VF1PosX;
-                  AItsFrom.Y = VLine1M < 0 ? VF2PosY : VF2PosX;
-                  AItsTo.X = VF1PosY;
-                  AItsTo.Y = VLine1M < 0 ? VF2PosX : VF2PosY;
+                  AItsFrom.X = VItsFromX;
+                  AItsFrom.Y = VLine1M < 0 ? VItsToY : VItsFromY;
+                  AItsTo.X = VItsToX;
+                  AItsTo.Y = VLine1M < 0 ? VItsFromY : VItsToY;
                   VResult = true;
                }
             }
@@ -370,8 +365,8 @@ namespace welraRio.WindowsMobile.Goniometrics
                // shared ranges, so the result is (5,5).
                double VCrossPointY = VCrossPointX * VLine1M + VLine1Q;
                int VT1FromX, VT1ToX, VT2FromX, VT2ToX;
-               bool VT1 = VectorsIntersection_1D(VF1PosX, VF1PosY, Convert.ToInt32(VCrossPointX), Convert.ToInt32(VCrossPointX), out VT1FromX, out VT1ToX);
-               bool VT2 = VectorsIntersection_1D(VF2PosX, VF2PosY, Convert.ToInt32(VCrossPointY), Convert.ToInt32(VCrossPointY), out VT2FromX, out VT2ToX);
+               bool VT1 = VectorsIntersection_1D(VItsFromX, VItsToX, Convert.ToInt32(VCrossPointX), Convert.ToInt32(VCrossPointX), out VT1FromX, out VT1ToX);
+               bool VT2 = VectorsIntersection_1D(VItsFromY, VItsToY, Convert.ToInt32(VCrossPointY), Convert.ToInt32(VCrossPointY), out VT2FromX, out VT2ToX);
                if (VT1 & VT2)
                {
                   AItsFrom.X = Convert.ToInt32(VCrossPointX);
