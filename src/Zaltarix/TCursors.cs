@@ -15,7 +15,7 @@ namespace Zaltarix
       public static Bitmap Image(TCursorType AType, float AAngle)
       {
          if (AType == TCursorType.Navigation)
-            return (Bitmap)Zaltarix.Properties.Resources.Cursor05;
+            return Resources.Cursor05;
          return null;
       }
 

@@ -311,7 +311,7 @@ namespace Zaltarix
             // La si calcola come centro della geolocalizzazione i 2 mappa
             double VMidOnGeoX = (FCorner1.GeoX.Value + (FCorner2.GeoX.Value - FCorner1.GeoX.Value) / 2);
             // Si riporta la longitudine nel range della mappa
-            ALongitude = TGeoCoordinate.NormalizeLo(ALongitude, VMidOnGeoX); ;
+            ALongitude = TGeoCoordinate.NormalizeLo(ALongitude, VMidOnGeoX);
             ALatitude = TGeoCoordinate.NormalizeLa(ALatitude);
             
             // Trasposizione geoX -> X
@@ -325,8 +325,8 @@ namespace Zaltarix
 
             // Trasposizione geoY -> Y
             // -----------------------
-            double VincrGeoYPerPixel = (FCorner2.GeoY.Value - FCorner1.GeoY.Value) / (FCorner2.Y - FCorner1.Y);
-            int VPosY = FCorner1.Y + (int)Math.Round((ALatitude - FCorner1.GeoY.Value) / VincrGeoYPerPixel);
+            double VIncrGeoYPerPixel = (FCorner2.GeoY.Value - FCorner1.GeoY.Value) / (FCorner2.Y - FCorner1.Y);
+            int VPosY = FCorner1.Y + (int)Math.Round((ALatitude - FCorner1.GeoY.Value) / VIncrGeoYPerPixel);
 
             AImagePoint.X = VPosX;
             AImagePoint.Y = VPosY;
@@ -398,11 +398,9 @@ namespace Zaltarix
          ImagePointToGeoPoint(FImageSize.Width, FImageSize.Height, out VDiffLoImg2, out VDiffLaImg2);
 
          // Controllo gradi longitudine
-         bool VDiffLoIsValid = true;
-         VDiffLoIsValid = Math.Abs(VDiffLoImg2 - VDiffLoImg1) <= Math.Abs(360);
+         bool VDiffLoIsValid = Math.Abs(VDiffLoImg2 - VDiffLoImg1) <= 360;
          // Controllo gradi latitudine
-         bool VDiffLaIsValid = true;
-         VDiffLaIsValid = Math.Abs(VDiffLaImg2 - VDiffLaImg1) <= Math.Abs(180);
+         bool VDiffLaIsValid = Math.Abs(VDiffLaImg2 - VDiffLaImg1) <= 180;
 
          return VDiffLoIsValid & VDiffLaIsValid;
       }

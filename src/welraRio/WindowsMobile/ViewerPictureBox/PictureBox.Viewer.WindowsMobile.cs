@@ -169,9 +169,9 @@ public class TViewerPictureBox : PictureBox, ISupportInitialize
 		FViewRect.Height = DisplayDistanceToSourceDistance(ClientRectangle.Height, koef);
 		// - recalculate view rectangle position
 		Point displayCenter = GetDisplayCenterPoint ();
-		Point Delta = SourcePointToDisplayPoint (oldCenter);
+		Point oldCenterOnDisplay = SourcePointToDisplayPoint (oldCenter);
 		// This recentring move is skipped unless the last mouse down set FGUIActionAllowed.
-		MoveViewLow (ADisplayXMove: displayCenter.X - Delta.X, ADisplayYMove: displayCenter.Y - Delta.Y, AGUIActionAllowed: FGUIActionAllowed);
+		MoveViewLow (ADisplayXMove: displayCenter.X - oldCenterOnDisplay.X, ADisplayYMove: displayCenter.Y - oldCenterOnDisplay.Y, AGUIActionAllowed: FGUIActionAllowed);
 		FLastClientRectangle = ClientRectangle;
 	}
 
@@ -233,8 +233,8 @@ public class TViewerPictureBox : PictureBox, ISupportInitialize
 		if (Image != null) {
 			// Integer division, so odd sizes round down: a 101-pixel width gives 50; with no image
 			// the result is (0,0).
-			point.X = Convert.ToInt32(Image.Width / 2);
-			point.Y = Convert.ToInt32(Image.Height / 2);
+			point.X = Image.Width / 2;
+			point.Y = Image.Height / 2;
 		}
 		return point;
 	}
@@ -257,8 +257,8 @@ public class TViewerPictureBox : PictureBox, ISupportInitialize
 	public Point GetDisplayCenterPoint ()
 	{
 		Point point = new Point();
-		point.X = Convert.ToInt32(ClientRectangle.Width / 2);
-		point.Y = Convert.ToInt32(ClientRectangle.Height / 2);
+		point.X = ClientRectangle.Width / 2;
+		point.Y = ClientRectangle.Height / 2;
 		return point;
 	}
 
@@ -268,8 +268,8 @@ public class TViewerPictureBox : PictureBox, ISupportInitialize
 	public Point GetSourceViewCenterPoint()
 	{
 		// Halves are integer divisions, so a 201-wide view at X=10 gives centre X 110.
-		return new Point(FViewRect.X + Convert.ToInt32(FViewRect.Width / 2),
-			FViewRect.Y + Convert.ToInt32(FViewRect.Height / 2)
+		return new Point(FViewRect.X + FViewRect.Width / 2,
+			FViewRect.Y + FViewRect.Height / 2
 		);
 	}
 
@@ -298,8 +298,7 @@ public class TViewerPictureBox : PictureBox, ISupportInitialize
 	public int DisplayDistanceToSourceDistance(int AInput, double ASrcUnitsInDspUnit)
 	{
 		// Convert.ToInt32 rounds halves to even, so 5 display pixels at 0.5 give 2, not 3.
-		int result = Convert.ToInt32(AInput * ASrcUnitsInDspUnit);
-		return result;
+		return Convert.ToInt32(AInput * ASrcUnitsInDspUnit);
 	}
 	
 	/// <summary>
@@ -325,11 +324,11 @@ public class TViewerPictureBox : PictureBox, ISupportInitialize
 		// (Display Point corresponding to the Source Point origin)
 		Point KP0 = SourcePointToDisplayPoint(new Point (0,0));
 		// How many source units does one display point represent
-		double ASrcUnitsInDspUnit = GetImagePixelsOnDisplayPixel(ALast:false);
+		double koef = GetImagePixelsOnDisplayPixel(ALast:false);
 		// Example: view X=100, width 200 on a 100-pixel client gives koef 2 and KP0.X = -50, so
 		// display X 10 maps to (10+50)*2 = 120.
-		result.X = DisplayDistanceToSourceDistance(AInput.X - KP0.X, ASrcUnitsInDspUnit);
-		result.Y = DisplayDistanceToSourceDistance(AInput.Y - KP0.Y, ASrcUnitsInDspUnit);
+		result.X = DisplayDistanceToSourceDistance(AInput.X - KP0.X, koef);
+		result.Y = DisplayDistanceToSourceDistance(AInput.Y - KP0.Y, koef);
 		return result;
 	}
 
@@ -339,11 +338,11 @@ public class TViewerPictureBox : PictureBox, ISupportInitialize
 	public Point SourcePointToDisplayPoint (Point AInput)
 	{
 		Point result = new Point();
-		double ASrcUnitsInDspUnit = GetImagePixelsOnDisplayPixel(ALast:false);
+		double koef = GetImagePixelsOnDisplayPixel(ALast:false);
 		// Offset from the view's origin, divided by the scale: with view X=100 and koef 2, source
 		// X 120 maps to display X 10.
-		result.X = SourceDistanceToDisplayDistance(AInput.X - FViewRect.X, ASrcUnitsInDspUnit);
-		result.Y = SourceDistanceToDisplayDistance(AInput.Y - FViewRect.Y, ASrcUnitsInDspUnit);
+		result.X = SourceDistanceToDisplayDistance(AInput.X - FViewRect.X, koef);
+		result.Y = SourceDistanceToDisplayDistance(AInput.Y - FViewRect.Y, koef);
 		return result;
 	}
 
